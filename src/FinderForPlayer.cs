@@ -87,7 +87,7 @@ public class FinderForPlayer : MonoBehaviour {
 	}
 
     void Update() {
-        if(!isgamover) {
+        if(!curplayer.gameover) {
             // Debug key: each press adds 500 points, only while the game is not over.
             if(Input.GetKeyDown(KeyCode.S)) {
                 playerCars[curCar].GetComponent<pPlayer>().scores += 500;

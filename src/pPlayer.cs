@@ -261,6 +261,8 @@ public class pPlayer : MonoBehaviour
 	}
 	
 	void Update () { //параметры в апдейте
+		if (!Application.isMobilePlatform) { InputUpd(); }
+
 		if (Input.GetKeyDown (KeyCode.R)) {
 			// GameObject.Find only sees active objects, so "Lose" and "fader" must be active when
 			// R is pressed.
