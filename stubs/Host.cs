@@ -49,18 +49,18 @@ namespace UnityEngine
 			Time.deltaTime = 0.02f * Time.timeScale;
 			if (Time.timeScale > 0) {
 				Send("FixedUpdate");
-				foreach (Rigidbody rb in Live<Rigidbody>()) {
+				foreach (Rigidbody rb in GameObject.Live<Rigidbody>()) {
 					rb.Step(Time.deltaTime);
 				}
 			}
-			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
+			foreach (MonoBehaviour b in GameObject.Live<MonoBehaviour>()) {
 				if (!b.started && b.live) {
 					b.started = true;
 					b.Call("Start", null);
 				}
 			}
 			Send("Update");
-			foreach (NavMeshAgent agent in Live<NavMeshAgent>()) {
+			foreach (NavMeshAgent agent in GameObject.Live<NavMeshAgent>()) {
 				agent.Move(Time.deltaTime);
 			}
 			Input.down.Clear();
@@ -76,14 +76,9 @@ namespace UnityEngine
 			b.SendMessage(message, collision ? new Collision { gameObject = a } : a.GetComponent<Collider>());
 		}
 
-		static List<T> Live<T>()
-		{
-			return GameObject.scene.Where(go => go.activeSelf).SelectMany(go => go.components.OfType<T>()).ToList();
-		}
-
 		static void Send(string message)
 		{
-			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
+			foreach (MonoBehaviour b in GameObject.Live<MonoBehaviour>()) {
 				if (b.live) {
 					b.Call(message, null);
 				}

@@ -41,7 +41,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>()
 		{
-			return GameObject.scene.Where(go => go.activeSelf).SelectMany(go => go.components.OfType<T>()).FirstOrDefault();
+			return GameObject.Live<T>().FirstOrDefault();
 		}
 	}
 
@@ -71,6 +71,12 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return scene.Where(go => go.activeSelf && go.tag == tag).ToArray();
+		}
+
+		// The components of type T on the active objects in play.
+		internal static List<T> Live<T>()
+		{
+			return scene.Where(go => go.activeSelf).SelectMany(go => go.components.OfType<T>()).ToList();
 		}
 
 		public T AddComponent<T>() where T : Component, new()
