@@ -21,7 +21,7 @@ public class TimerB : MonoBehaviour
 
             if (t > 1)
             {
-                t = 0;
+                t -= 1;
                 s += 1;
                 // Pads seconds below ten, e.g. s = 65 shows "1:05".
                 if (s % 60 < 10) { txt.text = s / 60 + ":0" + s % 60; }

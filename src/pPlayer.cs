@@ -263,9 +263,8 @@ public class pPlayer : MonoBehaviour
 	void Update () { //параметры в апдейте
 		if (!Application.isMobilePlatform) { InputUpd(); }
 
-		if (Input.GetKeyDown (KeyCode.R)) {
-			// GameObject.Find only sees active objects, so "Lose" and "fader" must be active when
-			// R is pressed.
+		// GameObject.Find only sees active objects, so R restarts only while the lose window is shown.
+		if (Input.GetKeyDown (KeyCode.R) && GameObject.Find("Lose") != null) {
 			GameObject.Find("PlayerCar"+PlayerPrefs.GetInt("CurrentCar")).GetComponent<pPlayer>().health = 100.0f;
 			GameObject.Find("PlayerCar"+PlayerPrefs.GetInt("CurrentCar")).GetComponent<pPlayer>().gameover = false;
 

@@ -46,9 +46,9 @@ public class pSpawn : MonoBehaviour
 			// 90% chance per check.
 			if (UnityEngine.Random.Range(0,100) < 90 && dst > dst1 && dst < dst2) {
 				Debug.Log ("CreateBot");
-				// 1..14, so 1 or 2 picks traffic from CarAI. At 11 Police-tagged objects nothing
-				// spawns.
-				if ((ttt = UnityEngine.Random.Range(1,15)) <= 2 && GameObject.FindGameObjectsWithTag("Police").Length < 11) {
+				// 1..14, so 1 or 2 picks traffic from CarAI and 3 the ambulance. At 11 Police-tagged
+				// objects nothing spawns.
+				if ((ttt = UnityEngine.Random.Range(1,15)) <= 3 && GameObject.FindGameObjectsWithTag("Police").Length < 11) {
 					if (ttt == 1){
 						go = Instantiate(spwns.CarAI[4], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity) as GameObject;
 						// Traffic faces its AICT target, police face the player.

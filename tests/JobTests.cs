@@ -127,9 +127,9 @@ public class JobTests
 	public void TimerShowsPaddedSecondsAtNormalSpeedOnly()
 	{
 		Level.Load();
-		Run("3315");
+		Run("3260");
 		Assert.Equal("1:05", Timer);
-		Run("255");
+		Run("250");
 		Assert.Equal("1:10", Timer);
 		Run("Lose", "200");
 		Assert.Equal("1:10", Timer);
