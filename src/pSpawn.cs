@@ -50,26 +50,26 @@ public class pSpawn : MonoBehaviour
 				// objects nothing spawns.
 				if ((ttt = UnityEngine.Random.Range(1,15)) <= 3 && GameObject.FindGameObjectsWithTag("Police").Length < 11) {
 					if (ttt == 1){
-						go = Instantiate(spwns.CarAI[4], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity) as GameObject;
+						go = Instantiate(spwns.CarAI[4], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						// Traffic faces its AICT target, police face the player.
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
 						t = 1.2f;
 					}
 					else if (ttt == 2){
-						go = Instantiate(spwns.CarAI[7], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity) as GameObject;
+						go = Instantiate(spwns.CarAI[7], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
 						t = 1.2f;
 					}
 					else if (ttt == 3){
-						go = Instantiate(spwns.goAmbulance, transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity) as GameObject;
+						go = Instantiate(spwns.goAmbulance, transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
 						t = 1.2f;
 					}
 				} else if (GameObject.FindGameObjectsWithTag("Police").Length < 11) {
-					go = Instantiate(spwns.goPolice, transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity) as GameObject;
+					go = Instantiate(spwns.goPolice, transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 					go.transform.LookAt(trpl);
 					on = false;
 					t = 1.2f;
