@@ -6,7 +6,7 @@ public class RBOnCollision : MonoBehaviour
 
     pPlayer ppl;
     private Rigidbody rb;
-    private bool b;
+    private bool paid;
        
     // Use this for initialization
     private void Start()
@@ -19,13 +19,13 @@ public class RBOnCollision : MonoBehaviour
 
     private void OnCollisionEnter(Collision col)
     {
-        if (!b)
+        if (!paid)
         {
             if (col.gameObject.CompareTag("Player"))
             {
                 // Set before scoring so this object pays its 5 points only on its first player
                 // contact.
-                b = true;
+                paid = true;
                 if (txtScore != null)
                 {
                     Instantiate(txtScore, transform.position, Quaternion.identity);

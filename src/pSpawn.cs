@@ -12,7 +12,7 @@ public class pSpawn : MonoBehaviour
 	float t;
 
 	public float tdelay;
-	int ttt;
+	int roll;
 	float dst1;
 	float dst2;
 	float dst;
@@ -48,21 +48,21 @@ public class pSpawn : MonoBehaviour
 				Debug.Log ("CreateBot");
 				// 1..14, so 1 or 2 picks traffic from CarAI and 3 the ambulance. At 11 Police-tagged
 				// objects nothing spawns.
-				if ((ttt = UnityEngine.Random.Range(1,15)) <= 3 && GameObject.FindGameObjectsWithTag("Police").Length < 11) {
-					if (ttt == 1){
+				if ((roll = UnityEngine.Random.Range(1,15)) <= 3 && GameObject.FindGameObjectsWithTag("Police").Length < 11) {
+					if (roll == 1){
 						go = Instantiate(spwns.CarAI[4], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						// Traffic faces its AICT target, police face the player.
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
 						t = 1.2f;
 					}
-					else if (ttt == 2){
+					else if (roll == 2){
 						go = Instantiate(spwns.CarAI[7], transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
 						t = 1.2f;
 					}
-					else if (ttt == 3){
+					else if (roll == 3){
 						go = Instantiate(spwns.goAmbulance, transform.position + new Vector3(0.0f,1.0f,0.0f), Quaternion.identity);
 						go.transform.LookAt(go.GetComponent<AICT>().dst);
 						on = false;
