@@ -4,13 +4,14 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job, through the level as the start program loads it and steps it, then the rules
-// that the jobs rest on. The engine is static, so the tests of this one class run one at a time.
-public class JobTests
+// One test for each thing the game does, through the level as the start program loads it and
+// steps it, then the rules that these rest on. The engine is static, so the tests of this one
+// class run one at a time.
+public class GameTests
 {
 	readonly StringWriter log = new StringWriter();
 
-	public JobTests()
+	public GameTests()
 	{
 		Host.Reset();
 		UnityEngine.Random.InitState(1);
